@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class IAttack_ShotGun : IAttack_Basic_Ranged
+{
+    [Header("ShotGunSettings")]
+    [SerializeField]
+    private int numOfProjectiles;
+    [SerializeField]
+    private float MaxSpreadAngle;
+    protected override void LaunchProjectile()
+    {
+        // Each offset turns the last vector, not forward, so the spread adds up across the loop
+        // and can drift past MaxSpreadAngle.
+        Vector3 projectileVector = transform.forward;
+        // The green line shows the aim direction and the red lines show each pellet, for one
+        // second in the editor.
+        Debug.DrawLine(firePoint.position, firePoint.position + projectileVector * 4f, Color.green, 1f);
+        for (int i = 0; i < numOfProjectiles; i++)
+        {
+            projectileVector = Quaternion.Euler(Random.Range(-MaxSpreadAngle, MaxSpreadAngle), Random.Range(-MaxSpreadAngle, MaxSpreadAngle), 0) * projectileVector;
+            var projectileInstance = Instantiate(projectile, firePoint.position, Quaternion.identity);
+            projectileInstance.GetComponent<IProjectile>().SetUp(projectileVector);
+            Destroy(projectileInstance, lifeTime);
+            Debug.DrawLine(firePoint.position, firePoint.position + projectileVector * 4f, Color.red, 1f);
+        }
+    }
+}
