@@ -65,6 +65,12 @@ public class ColliderHealth : MonoBehaviour
         // reports 0.25.
         damageEventArgs.healthPercent = currentHealth/(float)maxHealth;
         OnDamageTaken?.Invoke(this, damageEventArgs);
+        // The hit also builds stun on the enemy this collider belongs to.
+        StunHandler stunHandler = GetComponentInParent<StunHandler>();
+        if (stunHandler != null)
+        {
+            stunHandler.AddStunValue(damage, sourceDir);
+        }
         // Die runs on every hit that leaves health at or below zero, so death events can fire more
         // than once.
         if (currentHealth <= 0)

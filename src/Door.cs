@@ -1,5 +1,4 @@
 using System;
-using Unity.Profiling.LowLevel.Unsafe;
 using UnityEngine;
 
 /// <summary>

@@ -64,8 +64,9 @@ public class IAttack_BreathWeapon : MonoBehaviour, IAttack
     {
         VisualEffect vfx = effectPrefab.GetComponent<VisualEffect>();
         lifeTime = attackDuration;
-        // The total is the attack time plus two end buffers, e.g. 0.5 + 0.2 + 0.2 = 0.9 seconds.
-        lifeTime += damageEndBuffer + damageEndBuffer;
+        // The total is the attack time plus the start and end buffers, e.g. 0.5 + 0.2 + 0.2 = 0.9
+        // seconds.
+        lifeTime += damageStartBuffer + damageEndBuffer;
         // These values go on the shared prefab in Awake, so every instance spawned later uses
         // them, scaled to the total lifetime.
         vfx.SetFloat(LIFETIME, attackDuration / lifeTime);

@@ -9,15 +9,13 @@ public class IAttack_ShotGun : IAttack_Basic_Ranged
     private float MaxSpreadAngle;
     protected override void LaunchProjectile()
     {
-        // Each offset turns the last vector, not forward, so the spread adds up across the loop
-        // and can drift past MaxSpreadAngle.
-        Vector3 projectileVector = transform.forward;
+        // Each pellet is turned from the facing, so every pellet stays within MaxSpreadAngle.
         // The green line shows the aim direction and the red lines show each pellet, for one
         // second in the editor.
-        Debug.DrawLine(firePoint.position, firePoint.position + projectileVector * 4f, Color.green, 1f);
+        Debug.DrawLine(firePoint.position, firePoint.position + transform.forward * 4f, Color.green, 1f);
         for (int i = 0; i < numOfProjectiles; i++)
         {
-            projectileVector = Quaternion.Euler(Random.Range(-MaxSpreadAngle, MaxSpreadAngle), Random.Range(-MaxSpreadAngle, MaxSpreadAngle), 0) * projectileVector;
+            Vector3 projectileVector = Quaternion.Euler(Random.Range(-MaxSpreadAngle, MaxSpreadAngle), Random.Range(-MaxSpreadAngle, MaxSpreadAngle), 0) * transform.forward;
             var projectileInstance = Instantiate(projectile, firePoint.position, Quaternion.identity);
             projectileInstance.GetComponent<IProjectile>().SetUp(projectileVector);
             Destroy(projectileInstance, lifeTime);

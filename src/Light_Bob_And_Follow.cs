@@ -25,9 +25,9 @@ public class Light_Bob_And_Follow : MonoBehaviour
 
     void Start()
     {
-        // Runs once in Start. The angle then grows by frequency/(2π) rad per second, so a value of
-        // 1 gives one cycle about every 39.5 s.
-        frequency /= UnityEngine.Mathf.PI * 2;
+        // Runs once in Start: turns cycles per second into radians per second, so a value of 1
+        // gives one bob cycle a second.
+        frequency *= UnityEngine.Mathf.PI * 2;
         bobYposition = transform.localPosition.y; 
         localOffsetPosition = transform.localPosition; 
     }

@@ -63,6 +63,9 @@ public class Master_Enemy_StateMachine : MonoBehaviour
         attackStateMachine = GetComponent<ICombat_State_Machine>();
         health = GetComponent<ColliderHealth>();
 
+        StunHandler stunHandler = GetComponent<StunHandler>();
+        stunHandler.OnStunnedStarted += OnStunStarted;
+        stunHandler.OnStunnedEnded += OnStunEnded;
     }
 
     private void Update()

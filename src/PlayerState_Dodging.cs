@@ -14,9 +14,9 @@ public class PlayerState_Dodging : PlayerState
         Debug.Log("Entering Dodging State");
         context.InvokeDodge();
         timer = 0;
-        // Dodges along the last stored local velocity but applied as world space; with zero
-        // velocity the dodge has no planar motion.
-        dodgeVelocity = context.velocity.normalized * context.dodgeSpeed;
+        // Dodges along the last stored velocity, turned from the player's local axes into world
+        // space; with zero velocity the dodge has no planar motion.
+        dodgeVelocity = context.transform.TransformDirection(context.velocity.normalized) * context.dodgeSpeed;
         // Gravity is used as a constant downward speed rather than as acceleration, which keeps
         // the controller pressed to the ground.
         dodgeVelocity.y = context.gravity;

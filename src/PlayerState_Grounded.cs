@@ -37,7 +37,11 @@ public class PlayerState_Grounded : PlayerState
 
     public override void CheckSwitchState()
     {
-     
+        // Walking off a ledge leaves the ground, so the character falls.
+        if (!context.characterController.isGrounded)
+        {
+            SwitchState(context.playerStates.states[PlayerStates.Falling]);
+        }
     }
 
     public override void InitializeSubState()

@@ -18,9 +18,8 @@ public class Raycast_Placement : MonoBehaviour
     {
         if(!useRaycast)
         {
-            // Sets a world position equal to the origin's forward times maxDistance, not offset
-            // from the origin's position.
-            TargetToMove.transform.position = Origin.transform.forward * maxDistance;
+            // Places the target maxDistance in front of the origin.
+            TargetToMove.transform.position = Origin.transform.position + Origin.transform.forward * maxDistance;
             return;
         }
 
@@ -33,7 +32,7 @@ public class Raycast_Placement : MonoBehaviour
         else
         {
             // On a miss, this uses the same fallback as the no-raycast path.
-            TargetToMove.transform.position = Origin.transform.forward * maxDistance;
+            TargetToMove.transform.position = Origin.transform.position + Origin.transform.forward * maxDistance;
         }
     }
 

@@ -17,8 +17,7 @@ public class Ref_PlayerModelPiece : MonoBehaviour
 
     private void Awake()
     {
-        
-        
+        SwapAll();
     }
 
     public void SwapAll()

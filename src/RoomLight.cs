@@ -1,4 +1,3 @@
-using Unity.Profiling.LowLevel.Unsafe;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathCreation;
-using PathCreation.Examples;
 
 /// <summary>
 /// Serializable so it can be edited as part of a Room_Settings component in the inspector.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PathCreation.Examples;
 
 public class Room_Settings : MonoBehaviour
 {

@@ -24,8 +24,9 @@ public class Stats : ScriptableObject
 
     public void Initialize()
     {
-        // Entries are added to dictionaries this method does not create, so they must exist before
-        // it runs, and a repeated statKey makes Add throw.
+        // Each call rebuilds both lookups; a repeated statKey makes Add throw.
+        globalStats = new Dictionary<Stat, float>();
+        localStats = new Dictionary<Stat, float>();
         foreach(StatStruct item in globalStatsList)
         {
             globalStats.Add(item.statKey, item.value);

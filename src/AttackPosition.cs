@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct AttackPosition
+{
+    public Vector3 direction;
+}

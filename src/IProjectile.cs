@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IProjectile
+{
+    void SetUp(Vector3 forward);
+}

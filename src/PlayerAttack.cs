@@ -1,0 +1,5 @@
+public enum PlayerAttack
+{
+    ComboAttack,
+    CrossbowAttack
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct StatStruct
+{
+    public Stats.Stat statKey;
+    public float value;
+}
