@@ -40,8 +40,12 @@ public static class Scenes
             Hallway("Hallway_DeadEnd", Front), Hallway("Hallway_Straight", Front, Back), Hallway("Hallway_Corner", Front, Right),
             Hallway("Hallway_T", Front, Right, Left), Hallway("Hallway_Cross", Front, Back, Right, Left)
         };
-        // Stairs lead from the cell in front of them to the hallway or stairs above or below.
-        prefabs.stairPrefabs = new[] { Stairs("Stairs_Up", Up), Stairs("Stairs_Down", Down) };
+        // Stairs lead from the cell in front of them to the hallway or stairs above or below; a shaft joins stairs
+        // above and below.
+        prefabs.stairPrefabs = new[]
+        {
+            Stairs("Stairs_Up", Front, Up), Stairs("Stairs_Down", Front, Down), Stairs("Stairs_Shaft", Up, Down)
+        };
         Build.Add<Map_Generator>(Build.Object("Map_Generator", Vector3.zero),
             "mapPrefabs", prefabs, "gridSize", new Vector3Int(12, 3, 12), "roomCount", 5);
     }
@@ -75,12 +79,12 @@ public static class Scenes
         return RulePrefab(name, rules);
     }
 
-    static GameObject Stairs(string name, Vector3Int vertical)
+    static GameObject Stairs(string name, Vector3Int from, Vector3Int to)
     {
         return RulePrefab(name, new[]
         {
-            new PlacementRuleDescription.Rule { offset = Front, allowedTypes = new List<CellType> { CellType.Hallway, CellType.Stairs, CellType.Room } },
-            new PlacementRuleDescription.Rule { offset = vertical, allowedTypes = new List<CellType> { CellType.Hallway, CellType.Stairs } }
+            new PlacementRuleDescription.Rule { offset = from, allowedTypes = new List<CellType> { CellType.Hallway, CellType.Stairs, CellType.Room } },
+            new PlacementRuleDescription.Rule { offset = to, allowedTypes = new List<CellType> { CellType.Hallway, CellType.Stairs } }
         });
     }
 
