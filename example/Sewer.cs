@@ -10,6 +10,7 @@ public static class Sewer
                      (new Vector3(50, 2, 0), new Vector3(1, 4, 100)), (new Vector3(-50, 2, 0), new Vector3(1, 4, 100)) })
             global::Build.Block("Wall", center, size, Layers.Default);
         SewerPlayer.Build(Vector3.zero);
+        SewerPlayer.Character(new Vector3(-30, 2, -30));
         SewerEnemies.Build();
         Door(new Vector3(0, 0, 3), SewerEnemies.RoomEnemy(new Vector3(0, 0, 12)));
 
