@@ -33,6 +33,7 @@ public class ICombat_Strafe_And_Shoot : ICombat_BaseMachine
     //interface
     public override void Run()
     {
+        base.Run();
         switch (state)
         {
             case State.Zone:
