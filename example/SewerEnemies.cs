@@ -34,7 +34,7 @@ public static class SewerEnemies
         // Stops 5 from the player (idealRange - 1) and breathes a box growing from 2 to 6 long.
         GameObject breather = Enemy("Breather", new Vector3(25, 0, 20));
         B.Add<ICombat_Stop_And_Attack>(breather, "idealRange", 6f, "attackAngleThreshold", 5f);
-        Breath(breather, 6f, 2f, 0.5f);
+        Host.Set(Breath(breather, 6f, 2f, 0.5f), "damageStartBuffer", 0.1f);
 
         // Flies above head height, circles the player 4 away, swoops onto it after 2 to 4 s and bites.
         GameObject flyer = Enemy("Flyer", new Vector3(0, 0, -25), false, 2.2f);
@@ -105,11 +105,11 @@ public static class SewerEnemies
 
     /// <summary>A breath (or bite, or claw) on the Player layer: its box grows from minHitBoxRange to range
     /// during the attack and deals 2 every 0.1 s to the ColliderHealth inside.</summary>
-    static void Breath(GameObject enemy, float range, float height, float duration)
+    static IAttack_BreathWeapon Breath(GameObject enemy, float range, float height, float duration)
     {
         GameObject effect = B.Object(enemy.name + "Breath", Vector3.zero);
         B.Add<VisualEffect>(effect);
-        B.Add<IAttack_BreathWeapon>(enemy, "effectPrefab", Host.Prefab(effect), "attackDuration", duration, "range", range,
+        return B.Add<IAttack_BreathWeapon>(enemy, "effectPrefab", Host.Prefab(effect), "attackDuration", duration, "range", range,
             "minHitBoxRange", Mathf.Min(2f, range / 2), "height", height, "damePerTick", 2f, "hitMask", (LayerMask)Layers.Mask(Layers.Player));
     }
 }

@@ -166,19 +166,23 @@ public class EnemyJobTests
         GameObject target = Build.Object("Target", Player.position + Vector3.up, Player, Layers.Player);
         Build.Box(target, new Vector3(1, 2, 1));
         var health = Build.Add<ColliderHealth>(target, "maxHealth", 100, "destroyObject", false);
-        float started = -1, firstHit = -1;
+        float started = -1, firstHit = -1, ended = -1;
         var hits = new List<float>();
         breather.GetComponent<IAttack>().OnAttackStart += (s, e) => { if (started < 0) started = Time.time; };
+        breather.GetComponent<IAttack>().OnAttackEnd += (s, e) => { if (ended < 0) ended = Time.time; };
         health.OnDamageTaken += (s, e) => { if (hits.Count == 0) firstHit = Time.time; hits.Add(e.Damage); };
         Until(() => hits.Count > 0);
         Assert.Equal(5f, Flat(breather.transform.position, Player.position), 2);
         Assert.InRange(AngleToPlayer(breather), 0f, 0.1f);
         Assert.Single(Named("BreatherBreath(Clone)"));
-        // 0.2 s before it hurts, then the box grows from 2 long: its first ticks fall short of the target 4.5 away.
-        Assert.InRange(firstHit - started, 0.55f, 0.8f);
+        // 0.1 s before it hurts, then the box grows from 2 long: its first ticks fall short of the target 4.5 away.
+        Assert.InRange(firstHit - started, 0.45f, 0.7f);
         Play.Input("20");
         Assert.True(hits.Count > 1);
         Assert.All(hits, damage => Assert.Equal(2f, damage));
+        // It hurts for its lifetime (0.5 s plus both buffers) after the start buffer, then ends after the end buffer.
+        Until(() => ended > 0);
+        Assert.InRange(ended - started, 1.05f, 1.15f);
     }
 
     [Fact]

@@ -73,6 +73,10 @@ public class LevelTests
         roomEnemy.position = new Vector3(10, 0, 10);
         Play.Input("1");
         Assert.True(Vector3.Distance(origin.position + origin.forward * 20, aim.position) < 0.01f);
+        roomEnemy.position = new Vector3(0, 0, 10);
+        Play.Find<Raycast_Placement>().useRaycast = false;
+        Play.Input("1");
+        Assert.True(Vector3.Distance(origin.position + origin.forward * 20, aim.position) < 0.01f);
 
         // The player light follows its point and bobs a full swing within a couple of seconds.
         var heights = new List<float>();

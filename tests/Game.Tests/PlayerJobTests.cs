@@ -205,6 +205,21 @@ public class PlayerJobTests
     }
 
     [Fact]
+    public void The_state_machine_character_rolls_the_way_it_was_moving_whichever_way_it_faces()
+    {
+        Play.Scene("Sewer");
+        var character = Play.Find<PlayerState_Context>().transform;
+        Play.Input("20");
+        Play.Input("40 mouse 1 0");
+        Play.Input("10 W");
+        Vector3 forward = character.forward, start = character.position;
+        Play.Input("1 Mouse1");
+        Play.Input("20");
+        Vector3 roll = character.position - start;
+        Assert.True(Vector3.Angle(forward, new Vector3(roll.x, 0, roll.z)) < 5f);
+    }
+
+    [Fact]
     public void Job14_player_animator_gets_velocity_attack_combo_dodge_swap_layers_speed_multipliers_and_rigged_arms()
     {
         Play.Scene("Sewer");
