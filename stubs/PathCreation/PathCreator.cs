@@ -26,10 +26,5 @@ namespace PathCreation
             }
         }
 
-        public void TriggerPathUpdate()
-        {
-            cachedPath = new VertexPath(points, transform, isClosedLoop);
-            pathUpdated?.Invoke();
-        }
     }
 }

@@ -54,7 +54,6 @@ namespace UnityEngine
         [SerializeField] int burstCount;
         readonly List<Vector3> particles = new List<Vector3>();
 
-        public int particleCount => particles.Count;
         public ShapeModule shape => new ShapeModule(this);
         public EmissionModule emission => new EmissionModule(this);
 
