@@ -10,6 +10,7 @@ namespace PathCreation
         public Vector3[] points;
         public bool isClosedLoop;
 
+        // Raised by the editor when the path is edited; nothing edits a path while the game runs.
         public event Action pathUpdated;
 
         private VertexPath cachedPath;
