@@ -59,12 +59,13 @@ namespace UnityEngine
             Vector3 start = transform.position;
             Vector3 position = start;
             isGrounded = false;
+            var solids = Physics.Solids(this);
             for (int axis = 0; axis < 3; axis++)
             {
                 int a = axis == 0 ? 0 : axis == 1 ? 2 : 1;
                 if (motion[a] == 0) continue;
                 position[a] += motion[a];
-                foreach (var other in Physics.Solids(this))
+                foreach (var other in solids)
                 {
                     Vector3 min = Center(position) - HalfSize, max = Center(position) + HalfSize;
                     if (!Physics.Overlaps(min, max, other.Min, other.Max)) continue;
@@ -191,7 +192,7 @@ namespace UnityEngine
             => p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
 
         /// <summary>The enabled non-trigger colliders that stop the given body's collider.</summary>
-        internal static IEnumerable<Collider> Solids(Collider self)
+        internal static List<Collider> Solids(Collider self)
             => All().Where(c => !c.isTrigger && !SameBody(self, c) && Allowed(self, c)).ToList();
 
         static bool SameBody(Collider a, Collider b)
@@ -245,13 +246,14 @@ namespace UnityEngine
 
         static void MoveBody(Rigidbody body, Vector3 motion)
         {
-            var own = body.GetComponentsInChildren<Collider>().Where(c => c.Active && !c.isTrigger).ToList();
+            var own = body.GetComponentsInChildren<Collider>().Where(c => c.Active && !c.isTrigger)
+                .Select(c => (mine: c, solids: Solids(c))).ToList();
             int steps = Mathf.Max(1, Mathf.CeilToInt(motion.magnitude / 0.1f));
             for (int s = 0; s < steps; s++)
             {
                 body.transform.position += motion / steps;
-                foreach (var mine in own)
-                    foreach (var other in Solids(mine))
+                foreach (var (mine, solids) in own)
+                    foreach (var other in solids)
                     {
                         if (!Overlaps(mine.Min, mine.Max, other.Min, other.Max)) continue;
                         body.transform.position -= motion / steps;
