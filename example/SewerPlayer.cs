@@ -9,6 +9,7 @@ using UnityEngine.VFX;
 using Location = Smart_Locations.BodyLocations;
 using Mode = Player_Controller.MovementMode;
 using Piece = Ref_PlayerModelPiece.ModelPieces;
+using B = Build;
 
 public static class SewerPlayer
 {
@@ -16,58 +17,58 @@ public static class SewerPlayer
     public static GameObject Build(Vector3 position)
     {
         AttackHolder();
-        GameObject player = Build_Object("Player", position);
+        GameObject player = B.Object("Player", position, null, Layers.Player);
         Transform t = player.transform;
         // Player_Input first, so its events fire before the other scripts' Update.
-        Add<Player_Input>(player);
-        Add<CharacterController>(player, "center", Vector3.up, "radius", 0.4f, "height", 2f);
+        B.Add<Player_Input>(player);
+        B.Add<CharacterController>(player, "center", Vector3.up, "radius", 0.4f, "height", 2f);
         var points = new[] { (Location.InFront, new Vector3(0, 1, 1)), (Location.Back, new Vector3(0, 1.4f, -0.3f)), (Location.RightHand, new Vector3(0.4f, 1.1f, 0.3f)) }
             .Select(p => new BodyLocationsStruct { originKey = p.Item1, transform = Child(p.Item1.ToString(), t, p.Item2).transform }).ToList();
-        Add<Smart_Locations>(player, "BodyLocationsList", points, "numerOfDirecitons", 8);
+        B.Add<Smart_Locations>(player, "BodyLocationsList", points, "numerOfDirecitons", 8);
 
         GameObject follow = Child("CameraFollowTarget", t, new Vector3(0, 1.6f, 0));
         GameObject followCamera = Child("FollowCamera", follow.transform, new Vector3(0.6f, 0.4f, -3.5f));
         GameObject aimingCamera = Child("AimingCamera", follow.transform, new Vector3(0.5f, 0.2f, -1.5f));
-        Add<Camera>(followCamera);
-        Add<Camera>(aimingCamera);
+        B.Add<Camera>(followCamera);
+        B.Add<Camera>(aimingCamera);
         aimingCamera.SetActive(false);
-        Add<Player_Controller>(player, "acceleration", 30f, "maxWalkSpeed", 4f, "maxSprintSpeed", 8f,
+        B.Add<Player_Controller>(player, "acceleration", 30f, "maxWalkSpeed", 4f, "maxSprintSpeed", 8f,
             "blockWalkingSpeed", 2f, "blockSprintSpeed", 3f, "dodgeSpeed", 10f, "dodgeCooldown", 0.4f,
             "maxJumpHeight", 1.2f, "maxJumpeTime", 0.6f, "fallMultiplier", 2f,
             "cameraFollowTarget", follow, "rotationSpeed", 90f, "maxVerticalAngle", 40f, "minVerticalAngle", -30f);
-        Add<Attack_Loadout>(player, "swapDelay", 0.6f);
+        B.Add<Attack_Loadout>(player, "swapDelay", 0.6f);
 
         // The model: animator and arm rig, a skeleton, and the nine skinned pieces in ModelPieces order.
         GameObject model = Child("Model", t, Vector3.zero);
-        Add<Animator>(model);
-        Add<RigBuilder>(model);
+        B.Add<Animator>(model);
+        B.Add<RigBuilder>(model);
         GameObject rig = Child("Rig", model.transform, Vector3.zero);
-        Add<Rig>(rig);
+        B.Add<Rig>(rig);
         Transform root = Child("Root", model.transform, Vector3.zero).transform;
         Transform[] bones = new[] { ("Hips", 1f), ("Spine", 1.3f), ("Head", 1.7f), ("Hand_L", 1.1f), ("Hand_R", 1.1f) }
             .Select(b => Child(b.Item1, root, new Vector3(0, b.Item2, 0)).transform).Prepend(root).ToArray();
         SkinnedMeshRenderer[] pieces = Enum.GetValues<Piece>()
-            .Select(p => Add<SkinnedMeshRenderer>(Child(p.ToString(), model.transform, Vector3.zero), "bones", bones, "rootBone", root)).ToArray();
-        Add<Player_Animator>(player, "spineAim", Add<MultiAimConstraint>(Child("SpineAim", rig.transform, Vector3.zero)),
-            "rightHandAim", Add<MultiAimConstraint>(Child("RightHandAim", rig.transform, Vector3.zero)),
-            "rightArmAimConstraint", Add<TwoBoneIKConstraint>(Child("RightArmIK", rig.transform, Vector3.zero)),
-            "leftArmAimConstraint", Add<TwoBoneIKConstraint>(Child("LeftArmIK", rig.transform, Vector3.zero)));
+            .Select(p => B.Add<SkinnedMeshRenderer>(Child(p.ToString(), model.transform, Vector3.zero), "bones", bones, "rootBone", root)).ToArray();
+        B.Add<Player_Animator>(player, "spineAim", B.Add<MultiAimConstraint>(Child("SpineAim", rig.transform, Vector3.zero)),
+            "rightHandAim", B.Add<MultiAimConstraint>(Child("RightHandAim", rig.transform, Vector3.zero)),
+            "rightArmAimConstraint", B.Add<TwoBoneIKConstraint>(Child("RightArmIK", rig.transform, Vector3.zero)),
+            "leftArmAimConstraint", B.Add<TwoBoneIKConstraint>(Child("LeftArmIK", rig.transform, Vector3.zero)));
 
-        Add<Player_Object_Interaction>(player, "interactDistance", 3f);
+        B.Add<Player_Object_Interaction>(player, "interactDistance", 3f);
         // A bash while blocking (PRECISION); the sword combo keeps STANDARD.
-        Add<IAttack_Player_Basic_Melee>(player, "state", Player_Controller.State.GROUNDED, "movementMode1", Mode.PRECISION,
+        B.Add<IAttack_Player_Basic_Melee>(player, "state", Player_Controller.State.GROUNDED, "movementMode1", Mode.PRECISION,
             "movementMode2", Mode.PRECISION, "attackMask", (LayerMask)Layers.Mask(Layers.Enemy), "range", 3f, "duration", 0.6f,
             "attackEffect", Effect("BashEffect"));
-        Add<Crown_Throw>(player, "CrownThrowEffect", CrownThrowEffect(), "key", KeyCode.Alpha1);
-        Add<Ref_PlayerOtherPrefabs>(player, "light", PlayerLight(Child("LightPoint", t, new Vector3(0.5f, 2.2f, -0.5f))));
+        B.Add<Crown_Throw>(player, "CrownThrowEffect", CrownThrowEffect(), "key", KeyCode.Alpha1);
+        B.Add<Ref_PlayerOtherPrefabs>(player, "light", PlayerLight(Child("LightPoint", t, new Vector3(0.5f, 2.2f, -0.5f))));
         var newPieces = ScriptableObject.CreateInstance<ModelPieces_SO>();
         newPieces.models = new[] { new Model { type = Piece.HEAD, skinnedMeshRenderer = Skin("Helmet") }, new Model { type = Piece.TORSO, skinnedMeshRenderer = Skin("Armor") } };
-        Add<Ref_PlayerModelPiece>(player, "meshRenderers", pieces, "rootBone", root, "newPieces", newPieces);
-        Add<HandSwapTest>(player, "skinnedMeshRendererPrefab", Skin("Gauntlet"), "originalSkinnedMeshRenderer", pieces[(int)Piece.LEFT_HAND], "rootbone", root);
-        Add<Camera_Ref>(player, "followCamera", followCamera, "AimingCamera", aimingCamera);
+        B.Add<Ref_PlayerModelPiece>(player, "meshRenderers", pieces, "rootBone", root, "newPieces", newPieces);
+        B.Add<HandSwapTest>(player, "skinnedMeshRendererPrefab", Skin("Gauntlet"), "originalSkinnedMeshRenderer", pieces[(int)Piece.LEFT_HAND], "rootbone", root);
+        B.Add<Camera_Ref>(player, "followCamera", followCamera, "AimingCamera", aimingCamera);
 
-        GameObject aim = global::Build.Object("Aim_Target", follow.transform.position + 20 * Vector3.forward);
-        Add<Raycast_Placement>(follow, "direction", Raycast_Placement.Direction.Forward, "Origin", follow, "TargetToMove", aim,
+        GameObject aim = B.Object("Aim_Target", follow.transform.position + 20 * Vector3.forward);
+        B.Add<Raycast_Placement>(follow, "direction", Raycast_Placement.Direction.Forward, "Origin", follow, "TargetToMove", aim,
             "maxDistance", 20f, "raycastMask", (LayerMask)Layers.Mask(Layers.Ground, Layers.Enemy, Layers.Default));
         return player;
     }
@@ -75,25 +76,25 @@ public static class SewerPlayer
     /// <summary>The state-machine character, a little above a 6x2x6 platform whose top is at platformTop.</summary>
     public static GameObject Character(Vector3 platformTop)
     {
-        global::Build.Block("Platform", platformTop + Vector3.down, new Vector3(6, 2, 6));
-        GameObject character = Build_Object("Character", platformTop + 0.5f * Vector3.up);
-        Add<Player_Input>(character);
-        Add<CharacterController>(character, "center", Vector3.up, "radius", 0.4f, "height", 2f);
+        B.Block("Platform", platformTop + Vector3.down, new Vector3(6, 2, 6));
+        GameObject character = B.Object("Character", platformTop + 0.5f * Vector3.up, null, Layers.Player);
+        B.Add<Player_Input>(character);
+        B.Add<CharacterController>(character, "center", Vector3.up, "radius", 0.4f, "height", 2f);
         GameObject follow = Child("CameraFollowTarget", character.transform, new Vector3(0, 1.6f, 0));
-        Add<PlayerState_Context>(character, "cameraFollowTarget", follow, "dodgeDuration", 0.5f, "rotationSpeed", 90f);
+        B.Add<PlayerState_Context>(character, "cameraFollowTarget", follow, "dodgeDuration", 0.5f, "rotationSpeed", 90f);
         return character;
     }
 
     /// <summary>The light floating over the player's shoulder: it absorbs the light of defeated enemies.</summary>
     static GameObject PlayerLight(GameObject followPoint)
     {
-        GameObject go = global::Build.Object("Player_Light", followPoint.transform.position);
-        Light light = Add<Light>(go, "intensity", 15f);
-        Add<Light_Bob_And_Follow>(go, "bobAmplitude", 0.15f, "frequency", 0.5f, "followLerpSpeed", 4f, "followTarget", followPoint);
-        Add<Light_Intensity_Control>(go, "maxLightIntensity", 30f, "minLightIntensity", 0.1f, "lightIntensityGainPerCollision", 0.5f, "light", light);
-        ParticleSystem particles = Add<ParticleSystem>(go);
-        ParticleSystem hit = Add<ParticleSystem>(Child("HitEffect", go.transform, Vector3.zero));
-        Add<Player_Light_Absorb_Particle_Control>(go, "particleSystem", particles, "hitEffect", hit);
+        GameObject go = B.Object("Player_Light", followPoint.transform.position);
+        Light light = B.Add<Light>(go, "intensity", 15f);
+        B.Add<Light_Bob_And_Follow>(go, "bobAmplitude", 0.15f, "frequency", 0.5f, "followLerpSpeed", 4f, "followTarget", followPoint);
+        B.Add<Light_Intensity_Control>(go, "maxLightIntensity", 30f, "minLightIntensity", 0.1f, "lightIntensityGainPerCollision", 0.5f, "light", light);
+        ParticleSystem particles = B.Add<ParticleSystem>(go);
+        ParticleSystem hit = B.Add<ParticleSystem>(Child("HitEffect", go.transform, Vector3.zero));
+        B.Add<Player_Light_Absorb_Particle_Control>(go, "particleSystem", particles, "hitEffect", hit);
         return go;
     }
 
@@ -110,7 +111,7 @@ public static class SewerPlayer
                 animationList = new List<AnimationClip>() },
         });
         GameObject holder = Asset("Attack_SO_Holder");
-        Add<Attack_SO_HOLDER>(holder, "KingAttacks", attacks);
+        B.Add<Attack_SO_HOLDER>(holder, "KingAttacks", attacks);
         Host.Prefab(holder);
     }
 
@@ -118,8 +119,8 @@ public static class SewerPlayer
     {
         GameObject holder = Asset("ComboAttack");
         // Kinematic, so the hurt box's trigger messages reach the combo script.
-        Add<Rigidbody>(holder, "isKinematic", true, "useGravity", false);
-        Add<IAttack_Player_Melee_Combo>(holder, "states", new[] { Player_Controller.State.GROUNDED }, "movementModes", new[] { Mode.STANDARD },
+        B.Add<Rigidbody>(holder, "isKinematic", true, "useGravity", false);
+        B.Add<IAttack_Player_Melee_Combo>(holder, "states", new[] { Player_Controller.State.GROUNDED }, "movementModes", new[] { Mode.STANDARD },
             "attackMask", (LayerMask)Layers.Mask(Layers.Enemy), "attackMoveSpeed", 1f, "comboResetTime", 0.6f, "attackEffect", Effect("SlashEffect"),
             "attacks", new[] { Step("Slash", 1f, 0.5f, 30, 4), Step("Backslash", 0.8f, 0.5f, -30, 4), Step("Spin", 1.5f, 0.75f, 90, 8) });
         return Host.Prefab(holder);
@@ -136,13 +137,13 @@ public static class SewerPlayer
     static GameObject CrossbowAttack()
     {
         GameObject bolt = Asset("Bolt", Layers.Projectile);
-        Add<Rigidbody>(bolt, "useGravity", false);
+        B.Add<Rigidbody>(bolt, "useGravity", false);
         // It doesn't hit its shooter.
-        global::Build.Box(bolt, new Vector3(0.1f, 0.1f, 0.5f)).excludeLayers = Layers.Mask(Layers.Player);
-        Add<Simple_Projectile>(bolt, "speed", 25f, "projectileLifetime", 3f);
-        Add<ColliderDamage>(bolt, "collisionType", 1 /* STICK */, "damage", 6f);
+        B.Box(bolt, new Vector3(0.1f, 0.1f, 0.5f)).excludeLayers = Layers.Mask(Layers.Player);
+        B.Add<Simple_Projectile>(bolt, "speed", 25f, "projectileLifetime", 3f);
+        B.Add<ColliderDamage>(bolt, "collisionType", 1 /* STICK */, "damage", 6f);
         GameObject holder = Asset("CrossbowAttack");
-        Add<IAttack_Player_Basic_Ranged>(holder, "attackDuration", 0.5f, "projectile", Host.Prefab(bolt), "projectileReleasePercent", 0.2f, "lifeTime", 3f);
+        B.Add<IAttack_Player_Basic_Ranged>(holder, "attackDuration", 0.5f, "projectile", Host.Prefab(bolt), "projectileReleasePercent", 0.2f, "lifeTime", 3f);
         return Host.Prefab(holder);
     }
 
@@ -151,7 +152,7 @@ public static class SewerPlayer
     {
         GameObject weapon = Asset(name);
         Child("FirePoint", weapon.transform, firePoint);
-        Add<Weapon_Storage>(weapon, "storedLocation", Location.Back, "offsetOnBodyLocation", backOffset,
+        B.Add<Weapon_Storage>(weapon, "storedLocation", Location.Back, "offsetOnBodyLocation", backOffset,
             "offsetOnBodyRotations", new Vector3(0, 0, backTilt), "behaviorsToDisable", new MonoBehaviour[0]);
         return Host.Prefab(weapon);
     }
@@ -160,9 +161,9 @@ public static class SewerPlayer
     static GameObject CrownThrowEffect()
     {
         GameObject effect = Asset("CrownThrow");
-        Add<FollowTarget>(effect);
-        var path = Add<PathCreator>(effect, "points", new[] { new Vector3(0, 1.2f, 0.6f), new Vector3(0, 1.2f, 8), new Vector3(0, 1.2f, 0.6f) });
-        Add<Crown_Path_Follow_And_Return>(Child("Crown", effect.transform, new Vector3(0, 1.2f, 0.6f)), "speed", 12f, "rotationSpeed", 720f,
+        B.Add<FollowTarget>(effect);
+        var path = B.Add<PathCreator>(effect, "points", new[] { new Vector3(0, 1.2f, 0.6f), new Vector3(0, 1.2f, 8), new Vector3(0, 1.2f, 0.6f) });
+        B.Add<Crown_Path_Follow_And_Return>(Child("Crown", effect.transform, new Vector3(0, 1.2f, 0.6f)), "speed", 12f, "rotationSpeed", 720f,
             "pathCreator", path, "endOfPathInstruction", EndOfPathInstruction.Stop);
         return Host.Prefab(effect);
     }
@@ -170,18 +171,14 @@ public static class SewerPlayer
     static GameObject Effect(string name)
     {
         GameObject effect = Asset(name);
-        Add<VisualEffect>(effect);
+        B.Add<VisualEffect>(effect);
         return Host.Prefab(effect);
     }
 
-    static SkinnedMeshRenderer Skin(string name) => Add<SkinnedMeshRenderer>(Host.Prefab(Asset(name)));
+    static SkinnedMeshRenderer Skin(string name) => B.Add<SkinnedMeshRenderer>(Host.Prefab(Asset(name)));
 
     /// <summary>The root of a prefab-to-be: built whole, then made an asset with Host.Prefab.</summary>
-    static GameObject Asset(string name, int layer = 0) => global::Build.Object(name, Vector3.zero, null, layer);
+    static GameObject Asset(string name, int layer = 0) => B.Object(name, Vector3.zero, null, layer);
 
-    static GameObject Child(string name, Transform parent, Vector3 local) => global::Build.Object(name, parent.TransformPoint(local), parent, parent.gameObject.layer);
-
-    static T Add<T>(GameObject go, params object[] fields) where T : Component, new() => global::Build.Add<T>(go, fields);
-
-    static GameObject Build_Object(string name, Vector3 position) => global::Build.Object(name, position, null, Layers.Player);
+    static GameObject Child(string name, Transform parent, Vector3 local) => B.Object(name, parent.TransformPoint(local), parent, parent.gameObject.layer);
 }
