@@ -27,7 +27,7 @@ public class ColliderDamage : MonoBehaviour
         ColliderHealth CH;
         if (collision.collider.transform.TryGetComponent<ColliderHealth>(out CH))
         {
-            CH.Damage(damage, collision.GetContact(0).normal);
+            CH.Damage(damage, -collision.GetContact(0).normal);
         }
 
         ApplyHitEffect(collision);

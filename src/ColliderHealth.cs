@@ -55,6 +55,8 @@ public class ColliderHealth : MonoBehaviour
 
     public void Damage(float damage, Vector3 sourceDir)
     {
+        // A collider already dead takes no more damage, so it dies once.
+        if (currentHealth <= 0) return;
         // Damage is truncated toward zero, so 2.9 removes 2 and anything below 1 removes nothing,
         // although the event still reports the unrounded amount.
         int temp = (int)damage;
@@ -71,8 +73,6 @@ public class ColliderHealth : MonoBehaviour
         {
             stunHandler.AddStunValue(damage, sourceDir);
         }
-        // Die runs on every hit that leaves health at or below zero, so death events can fire more
-        // than once.
         if (currentHealth <= 0)
         {
             Die();

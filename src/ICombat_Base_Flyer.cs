@@ -36,7 +36,8 @@ public class ICombat_Base_Flyer : ICombat_BaseMachine, ICombat_State_Machine
         currentPlayerLocationTarget = 0;
         state = State.Circle;
         SetNextCircleWayPoint();
-        // Subscribed on every call, so calling SetPlayer twice makes OnAttackEnd fire twice.
+        // Unsubscribed first, so calling SetPlayer again still makes OnAttackEnd fire once.
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
         currentCircleTime = UnityEngine.Random.Range(circleTimeMin, circleTimeMax);
     }

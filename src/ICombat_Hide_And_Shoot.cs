@@ -38,15 +38,20 @@ public class ICombat_Hide_And_Shoot : ICombat_BaseMachine, ICombat_State_Machine
     public override void SetPlayer(Transform player)
     {
         base.SetPlayer(player);
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
         state = State.Hide;
         OnStartDig?.Invoke(this, EventArgs.Empty);
-        surfaceDepth = transform.position.y;
-        targetDepth = transform.position.y - hidingDepth;
+        // With the agent off it is already in the ground, so the surface taken before stands.
+        if (agent.enabled)
+        {
+            surfaceDepth = transform.position.y;
+            targetDepth = transform.position.y - hidingDepth;
+        }
         // The agent is turned off while burrowing, since moving transform.y by hand would fight
         // the agent's placement on the mesh.
         agent.enabled = false;
-        healthBar = GetComponentInChildren<HealthBar>();
+        healthBar = GetComponentInChildren<HealthBar>(true);
     }
 
     //interface

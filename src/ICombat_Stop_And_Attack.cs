@@ -37,6 +37,7 @@ public class ICombat_Stop_And_Attack : ICombat_BaseMachine, ICombat_State_Machin
     public override void SetPlayer(Transform player)
     {
         base.SetPlayer(player);
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
         side = UnityEngine.Random.Range(0,2);
         state = State.Chase;

@@ -21,8 +21,10 @@ public class ICombat_Strafe_And_Shoot : ICombat_BaseMachine
     public override void SetPlayer(Transform player)
     {
         base.SetPlayer(player);
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
-        agentAngularSpeed = agent.angularSpeed;
+        // Taken once: a later SetPlayer may find the agent's turning still off.
+        if (agentAngularSpeed == 0) agentAngularSpeed = agent.angularSpeed;
         // Agent turning is off while strafing so the enemy keeps facing the player as it moves;
         // the stored speed turns it by hand.
         agent.angularSpeed = 0;

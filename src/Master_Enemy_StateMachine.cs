@@ -128,12 +128,12 @@ public class Master_Enemy_StateMachine : MonoBehaviour
 
     }
     /// <summary>
-    /// The stun always resumes Fight, even if the enemy was patrolling before.
+    /// The stun resumes Fight while there is a target, and Patrol when there is none.
     /// </summary>
     private void OnStunEnded(object sender, System.EventArgs e)
     {
         stun.EndStun();
-        state = State.Fight;
+        state = target != null ? State.Fight : State.Patrol;
         agent.enabled = true;
     }
 }

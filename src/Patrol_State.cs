@@ -71,6 +71,8 @@ public class Patrol_State
 
     void CheckDestination()
     {
+        // Sent again each frame, since a fight or a stun may have moved the agent's destination.
+        agent.SetDestination(waypoint);
         Vector3 distance = waypoint - transform.position;
 
 

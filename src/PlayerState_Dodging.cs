@@ -6,6 +6,7 @@ public class PlayerState_Dodging : PlayerState
     Vector3 dodgeVelocity;
     public PlayerState_Dodging(PlayerState_Context context) : base(context)
     {
+        name = "Dodging";
         isRoot = true;
     }
 

@@ -369,9 +369,11 @@ public class Player_Controller : MonoBehaviour
         if (strafing)
         {
             movementMode = MovementMode.PRECISION;
+            SetMaxSpeed();
             return;
         }
         movementMode = MovementMode.STANDARD;
+        SetMaxSpeed();
     }
 
     public void SetMaxSpeedFromAttack(float maxSpeed)

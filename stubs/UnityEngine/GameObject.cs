@@ -64,14 +64,14 @@ namespace UnityEngine
             return component != null;
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             T found = GetComponent<T>();
             if (found != null) return found;
             foreach (var child in transform.children)
             {
-                if (!child.gameObject.activeSelf) continue;
-                found = child.gameObject.GetComponentInChildren<T>();
+                if (!includeInactive && !child.gameObject.activeSelf) continue;
+                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null) return found;
             }
             return default;

@@ -54,7 +54,7 @@ public class EnemyJobTests
             Assert.InRange(Mathf.Abs(at.x - start.x), 0f, 3.001f);
             Assert.InRange(Mathf.Abs(at.z - start.z), 0f, 3.001f);
         }
-        Play.Input("100");
+        Play.Input("30");
         Assert.Equal(State.Patrol, StateOf(mage));
         Assert.False(mage.transform.position == start);
         AroundStart();
@@ -244,7 +244,11 @@ public class EnemyJobTests
         EventHandler<ColliderHealth.EventArgs_OnAnyEnemyDeath> onAny = (s, e) => any = e;
         health.OnEnemyDeath += (s, e) => deaths++;
         ColliderHealth.OnAnyEnemyDeath += onAny;
-        try { health.Damage(15f, Vector3.forward); }
+        try
+        {
+            health.Damage(15f, Vector3.forward);
+            health.Damage(5f, Vector3.forward);
+        }
         finally { ColliderHealth.OnAnyEnemyDeath -= onAny; }
         Assert.Equal(1, deaths);
         Assert.Equal(20, any.maxHealth);
@@ -273,6 +277,46 @@ public class EnemyJobTests
         Play.Input("12");
         Assert.Equal(State.Fight, StateOf(mage));
         Assert.True(agent.enabled);
+    }
+
+    [Fact]
+    public void ComingBackIntoItsTrigger_AnEnemyFightsAsOnTheFirstEntry()
+    {
+        // The burrower left in the ground digs out to the surface it had, its bar shown again.
+        GameObject burrower = Near("Burrower", 5, 0);
+        GameObject bar = burrower.GetComponentInChildren<HealthBar>().gameObject;
+        Until(() => !bar.activeSelf);
+        Vector3 near = Player.position;
+        Player.position = Vector3.zero;
+        Play.Input("30");
+        Player.position = near;
+        Until(() => bar.activeSelf);
+        Assert.Equal(0f, burrower.transform.position.y);
+
+        // After its attack the flyer goes on half the ring and one waypoint, once.
+        GameObject flyer = Near("Flyer", -3, -3);
+        near = Player.position;
+        Player.position = Vector3.zero;
+        Play.Input("1");
+        Player.position = near;
+        Play.Input("1");
+        var agent = flyer.GetComponent<NavMeshAgent>();
+        Vector3 circled = default, after = default;
+        flyer.GetComponent<IAttack>().OnAttackEnd += (s, e) => after = agent.destination;
+        Until(() =>
+        {
+            if (after == default && Flat(agent.destination, near) > 1f) circled = agent.destination;
+            return after != default;
+        });
+        Assert.Equal(135f, Vector3.Angle(circled - near, after - near), 1);
+
+        // The shotgunner left while it aimed, its agent's turning off, still turns to fire when the player is back.
+        GameObject shotgunner = Near("Shotgunner", 0, -8);
+        Until(() => shotgunner.GetComponent<NavMeshAgent>().angularSpeed == 0);
+        Player.position = Vector3.zero;
+        Play.Input("1");
+        Player.position = shotgunner.transform.position + new Vector3(6, 0, 0);
+        Until(() => Named("Pellet(Clone)").Count > 0);
     }
 
     [Fact]

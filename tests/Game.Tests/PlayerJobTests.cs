@@ -89,6 +89,14 @@ public class PlayerJobTests
         Assert.Equal(hand, Held("Crossbow"));
         Assert.Equal(back, Held("Sword"));
         Assert.IsType<IAttack_Player_Basic_Ranged>(Controller.currentAttack);
+
+        // Swapped during a sword swing, the player walks at its walk cap again, not at the swing's.
+        Play.Scene("Sewer");
+        Play.Input("1 Mouse0");
+        Play.Input("1 X");
+        Play.Input("60");
+        Play.Input("30 W");
+        Assert.Equal(4f, Body.velocity.z, 2);
     }
 
     [Fact]
@@ -130,6 +138,18 @@ public class PlayerJobTests
         Play.Input("1");
         Assert.True(Camera_Ref.Follow_Camera.activeSelf);
         Assert.False(Camera_Ref.Aiming_Camera.activeSelf);
+
+        // A second bolt stuns it, knocked away from the shooter; with no target it patrols after.
+        var enemy = body.GetComponentInParent<Master_Enemy_StateMachine>();
+        float before = body.position.z;
+        Play.Input("5 Mouse1");
+        Play.Input("1 Mouse1 Mouse0");
+        Play.Input("20 Mouse1");
+        Assert.Equal(Master_Enemy_StateMachine.State.Stunned, enemy.GetState());
+        Play.Input("60");
+        Assert.True(body.position.z > before + 2f);
+        Play.Input("10");
+        Assert.Equal(Master_Enemy_StateMachine.State.Patrol, enemy.GetState());
     }
 
     [Fact]
@@ -190,7 +210,7 @@ public class PlayerJobTests
         Play.Input("40");
         Assert.Equal("Grounded", character.currentState.name);
         Play.Input("1 Mouse1");
-        Assert.IsType<PlayerState_Dodging>(character.currentState);
+        Assert.Equal("Dodging", character.currentState.name);
         Play.Input("40");
         Assert.Equal("Grounded", character.currentState.name);
         var seen = new List<string>();
