@@ -39,7 +39,7 @@ public static class Build
 
 public static class Layers
 {
-    public const int Default = 0, IgnoreRaycast = 2, Ground = 6, Player = 7, Enemy = 8, Interactable = 9, Projectile = 10;
+    public const int Default = 0, IgnoreRaycast = 2, Ground = 6, Player = 7, Enemy = 8, Interactable = 9, Projectile = 10, Character = 11;
     public static int Mask(params int[] layers)
     {
         int mask = 0;

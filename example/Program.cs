@@ -22,8 +22,16 @@ public static class Program
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
-            Run(line);
-            Console.WriteLine(Screen());
+            try
+            {
+                if (line.StartsWith("look ")) Console.WriteLine(Look(line.Substring(5).Trim()));
+                else
+                {
+                    Run(line);
+                    Console.WriteLine(Screen());
+                }
+            }
+            catch (Exception e) { Console.WriteLine("error: " + e.Message); }
         }
         return 0;
     }
@@ -79,9 +87,7 @@ public static class Program
         var lines = new List<string>();
         foreach (var go in Host.Objects.Where(o => o.transform.parent == null && o.activeSelf).ToList())
         {
-            string line = go.name + " " + go.transform.position;
-            var light = go.GetComponentInChildren<Light>();
-            if (light != null) line += " light " + light.intensity.ToString("0.00", CultureInfo.InvariantCulture);
+            string line = go.name + " " + go.transform.position + Facing(go.transform) + Intensity(go.GetComponentInChildren<Light>());
             var bar = go.GetComponentInChildren<HealthBar>();
             if (bar != null && bar.transform.childCount > 0)
                 line += " health " + bar.transform.GetChild(0).localScale.x.ToString("0.00", CultureInfo.InvariantCulture);
@@ -95,4 +101,37 @@ public static class Program
         }
         return string.Join(Environment.NewLine, lines) + Environment.NewLine;
     }
+
+    /// <summary>"look NAME": the active root object NAME and its children, one line each, indented two spaces a
+    /// level: name, position, facing, hidden (its children not listed), light, Animator parameters and layer weights.</summary>
+    public static string Look(string name)
+    {
+        GameObject root = Host.Objects.FirstOrDefault(go => go.name == name && go.transform.parent == null && go.activeSelf);
+        if (root == null) throw new ArgumentException("No object " + name);
+        var lines = new List<string>();
+        Tree(root.transform, "", lines);
+        return string.Join(Environment.NewLine, lines) + Environment.NewLine;
+    }
+
+    static void Tree(Transform t, string indent, List<string> lines)
+    {
+        string line = indent + t.name + " " + t.position + Facing(t);
+        if (!t.gameObject.activeSelf)
+        {
+            lines.Add(line + " hidden");
+            return;
+        }
+        var animator = t.GetComponent<Animator>();
+        lines.Add(line + Intensity(t.GetComponent<Light>()) + (animator == null ? "" : " " + animator.ParametersAndLayerWeights));
+        for (int i = 0; i < t.childCount; i++) Tree(t.GetChild(i), indent + "  ", lines);
+    }
+
+    /// <summary>" facing D", the yaw in whole degrees, when it isn't 0.</summary>
+    static string Facing(Transform t)
+    {
+        int yaw = Mathf.RoundToInt(t.eulerAngles.y) % 360;
+        return yaw == 0 ? "" : " facing " + yaw;
+    }
+
+    static string Intensity(Light light) => light == null ? "" : " light " + light.intensity.ToString("0.00", CultureInfo.InvariantCulture);
 }

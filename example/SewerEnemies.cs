@@ -68,15 +68,22 @@ public static class SewerEnemies
         // Wider than every fighting range, so the player stays inside while the enemy keeps its distance.
         BoxCollider detection = B.Box(enemy, new Vector3(16, 4, 16), true);
         detection.center = new Vector3(0, 1, 0);
-        detection.excludeLayers = Layers.Mask(Layers.Projectile, Layers.Enemy);
+        detection.excludeLayers = Layers.Mask(Layers.Projectile, Layers.Enemy, Layers.Character);
         B.Add<Master_Enemy_StateMachine>(enemy, "walkMask", (LayerMask)Layers.Mask(Layers.Ground),
             "roomEnemy", roomEnemy, "radius", 3f, "speed", 3.5f);
 
-        GameObject body = B.Object("Body", position + Vector3.up * (1 + hover), enemy.transform, Layers.Enemy);
-        B.Box(body, new Vector3(1, 2, 1));
-        B.Add<ColliderHealth>(body, "maxHealth", 20, "corpseTime", 2f, "healthBar", HealthBarPrefab(),
-            "healthBarOffset", new Vector3(0, 1.5f, 0));
+        Body(enemy, Layers.Enemy, 20, true, hover);
         return enemy;
+    }
+
+    /// <summary>A 1x2x1 body collider named after its owner (MageBody), hover above the owner's feet, with
+    /// ColliderHealth and a health bar; with destroyObject the owner is removed corpseTime after its death.</summary>
+    public static void Body(GameObject owner, int layer, int maxHealth, bool destroyObject, float hover = 0f)
+    {
+        GameObject body = B.Object(owner.name + "Body", owner.transform.position + Vector3.up * (1 + hover), owner.transform, layer);
+        B.Box(body, new Vector3(1, 2, 1));
+        B.Add<ColliderHealth>(body, "maxHealth", maxHealth, "corpseTime", 2f, "destroyObject", destroyObject,
+            "healthBar", HealthBarPrefab(), "healthBarOffset", new Vector3(0, 1.5f, 0));
     }
 
     static GameObject HealthBarPrefab()

@@ -22,6 +22,9 @@ public static class SewerPlayer
         // Player_Input first, so its events fire before the other scripts' Update.
         B.Add<Player_Input>(player);
         B.Add<CharacterController>(player, "center", Vector3.up, "radius", 0.4f, "height", 2f);
+        // What the enemies' attacks damage: on the Player layer, which the player's own attacks leave out, and wider
+        // than the controller (which passes through its own children), so a bolt meets the body first.
+        SewerEnemies.Body(player, Layers.Player, 100, false);
         var points = new[] { (Location.InFront, new Vector3(0, 1, 1)), (Location.Back, new Vector3(0, 1.4f, -0.3f)), (Location.RightHand, new Vector3(0.4f, 1.1f, 0.3f)) }
             .Select(p => new BodyLocationsStruct { originKey = p.Item1, transform = Child(p.Item1.ToString(), t, p.Item2).transform }).ToList();
         B.Add<Smart_Locations>(player, "BodyLocationsList", points, "numerOfDirecitons", 8);
@@ -73,11 +76,12 @@ public static class SewerPlayer
         return player;
     }
 
-    /// <summary>The state-machine character, a little above a 6x2x6 platform whose top is at platformTop.</summary>
+    /// <summary>The state-machine character, a little above a 6x2x6 platform whose top is at platformTop; on its
+    /// own layer, which the enemies' detection leaves out.</summary>
     public static GameObject Character(Vector3 platformTop)
     {
         B.Block("Platform", platformTop + Vector3.down, new Vector3(6, 2, 6));
-        GameObject character = B.Object("Character", platformTop + 0.5f * Vector3.up, null, Layers.Player);
+        GameObject character = B.Object("Character", platformTop + 0.5f * Vector3.up, null, Layers.Character);
         B.Add<Player_Input>(character);
         B.Add<CharacterController>(character, "center", Vector3.up, "radius", 0.4f, "height", 2f);
         GameObject follow = Child("CameraFollowTarget", character.transform, new Vector3(0, 1.6f, 0));

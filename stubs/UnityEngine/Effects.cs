@@ -2,6 +2,8 @@
 // layer weights, Light its intensity, and ParticleSystem sends each particle straight to its own position
 // where it arrives as OnParticleCollision. Camera, renderers, clips and textures hold what they are given.
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,6 +25,11 @@ namespace UnityEngine
         public int GetInteger(string name) => integers.TryGetValue(name, out var v) ? v : 0;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out var v) ? v : 0f;
+
+        /// <summary>For the host's look: each parameter and layer weight set so far, "name=value, ...".</summary>
+        public string ParametersAndLayerWeights => string.Join(", ", floats.Select(p => p.Key + "=" + p.Value.ToString("0.##", CultureInfo.InvariantCulture))
+            .Concat(integers.Select(p => p.Key + "=" + p.Value)).Concat(bools.Select(p => p.Key + "=" + p.Value))
+            .Concat(layerWeights.Select(p => "layer " + p.Key + "=" + p.Value.ToString("0.##", CultureInfo.InvariantCulture))));
     }
 
     public class Light : Behaviour

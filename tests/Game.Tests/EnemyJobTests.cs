@@ -159,13 +159,10 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job20_BreatherStopsAtItsAttackPosition_ItsGrowingBoxDamagesWhatItReaches()
+    public void Job20_BreatherStopsAtItsAttackPosition_ItsGrowingBoxLowersThePlayersHealth()
     {
         GameObject breather = Near("Breather", 0, -7);
-        // What the breath is for: a body with health on the Player layer, standing where the player stands.
-        GameObject target = Build.Object("Target", Player.position + Vector3.up, Player, Layers.Player);
-        Build.Box(target, new Vector3(1, 2, 1));
-        var health = Build.Add<ColliderHealth>(target, "maxHealth", 100, "destroyObject", false);
+        var health = Player.GetComponentInChildren<ColliderHealth>();
         float started = -1, firstHit = -1, ended = -1;
         var hits = new List<float>();
         breather.GetComponent<IAttack>().OnAttackStart += (s, e) => { if (started < 0) started = Time.time; };
@@ -180,6 +177,8 @@ public class EnemyJobTests
         Play.Input("20");
         Assert.True(hits.Count > 1);
         Assert.All(hits, damage => Assert.Equal(2f, damage));
+        // Each tick takes 2 of the player's 100.
+        Assert.Equal(1 - 0.02f * hits.Count, Player.GetComponentInChildren<HealthBar>().transform.GetChild(0).localScale.x, 4);
         // It hurts for its lifetime (0.5 s plus both buffers) after the start buffer, then ends after the end buffer.
         Until(() => ended > 0);
         Assert.InRange(ended - started, 1.05f, 1.15f);

@@ -147,7 +147,7 @@ public class PlayerJobTests
             Assert.Equal(Play.Find("InFront").transform, Play.Find("BashEffect(Clone)").transform.parent);
             Assert.DoesNotContain("Attack Hit", log.ToString());
             Play.Input("20 Mouse1");
-            Assert.Contains("Attack Hit Body", log.ToString());
+            Assert.Contains("Attack Hit RoomEnemyBody", log.ToString());
             Play.Input("20 Mouse1");
             Assert.DoesNotContain(Host.Objects, go => go.name == "BashEffect(Clone)");
         }
