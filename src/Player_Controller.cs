@@ -361,7 +361,6 @@ public class Player_Controller : MonoBehaviour
     private void OnEndAttack(object Sender, EventArgs e)
     {
         CancelAttack();
-        SetMaxSpeed();
     }
 
     public void CancelAttack()

@@ -281,23 +281,26 @@ public class EnemyJobTests
     [Fact]
     public void ComingBackIntoItsTrigger_AnEnemyFightsAsOnTheFirstEntry()
     {
+        // Out of the trigger for the frames, then back at.
+        void LeaveThenStandAt(Vector3 at, string frames)
+        {
+            Player.position = Vector3.zero;
+            Play.Input(frames);
+            Player.position = at;
+        }
+
         // The burrower left in the ground digs out to the surface it had, its bar shown again.
         GameObject burrower = Near("Burrower", 5, 0);
         GameObject bar = burrower.GetComponentInChildren<HealthBar>().gameObject;
         Until(() => !bar.activeSelf);
-        Vector3 near = Player.position;
-        Player.position = Vector3.zero;
-        Play.Input("30");
-        Player.position = near;
+        LeaveThenStandAt(Player.position, "30");
         Until(() => bar.activeSelf);
         Assert.Equal(0f, burrower.transform.position.y);
 
         // After its attack the flyer goes on half the ring and one waypoint, once.
         GameObject flyer = Near("Flyer", -3, -3);
-        near = Player.position;
-        Player.position = Vector3.zero;
-        Play.Input("1");
-        Player.position = near;
+        Vector3 near = Player.position;
+        LeaveThenStandAt(near, "1");
         Play.Input("1");
         var agent = flyer.GetComponent<NavMeshAgent>();
         Vector3 circled = default, after = default;
@@ -312,9 +315,7 @@ public class EnemyJobTests
         // The shotgunner left while it aimed, its agent's turning off, still turns to fire when the player is back.
         GameObject shotgunner = Near("Shotgunner", 0, -8);
         Until(() => shotgunner.GetComponent<NavMeshAgent>().angularSpeed == 0);
-        Player.position = Vector3.zero;
-        Play.Input("1");
-        Player.position = shotgunner.transform.position + new Vector3(6, 0, 0);
+        LeaveThenStandAt(shotgunner.transform.position + new Vector3(6, 0, 0), "1");
         Until(() => Named("Pellet(Clone)").Count > 0);
     }
 
