@@ -38,8 +38,8 @@ public class Crown_Path_Follow_And_Return : MonoBehaviour
             transform.rotation = pathCreator.path.GetRotationAtDistance(distanceTravelled, endOfPathInstruction);
 
 
-            // Adds a growing spin on top of the path rotation each frame.
-            transform.rotation = transform.rotation*(Quaternion.AngleAxis(rotationAngle,transform.up)* transform.rotation);  
+            // Adds a growing spin about the crown's own up axis on top of the path rotation.
+            transform.rotation = transform.rotation*Quaternion.AngleAxis(rotationAngle,Vector3.up);
             
 
 

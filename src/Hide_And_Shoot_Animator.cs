@@ -14,11 +14,7 @@ public class Hide_And_Shoot_Animator : MonoBehaviour
     float speedPercent;
 
     const string TRIGGER_ATTACK = "Attack Trigger";
-    /// <summary>
-    /// Holds the same string as TRIGGER_ATTACK, so this constant and the attack trigger name one
-    /// Animator parameter.
-    /// </summary>
-    const string TRIGGER_DEATH = "Attack Trigger";
+    const string TRIGGER_DEATH = "Death Trigger";
     const string SPEED_PERCENT = "Speed Percent";
     const string TRIGGER_DIG = "Dig Trigger";
     const string TRIGGER_DIG_OUT = "Dig Out Trigger";
@@ -100,7 +96,6 @@ public class Hide_And_Shoot_Animator : MonoBehaviour
     }
     void OnDeathStart(object sender, System.EventArgs e)
     {
-        // Sets the attack trigger on death.
-        anim.SetTrigger(TRIGGER_ATTACK);
+        anim.SetTrigger(TRIGGER_DEATH);
     }
 }

@@ -119,6 +119,7 @@ public class IAttack_BreathWeapon : MonoBehaviour, IAttack
                 if (bufferTimer > damageEndBuffer)
                 {
                     state = State.NONE;
+                    bufferTimer = 0f;
                     OnAttackEnd?.Invoke(this, EventArgs.Empty);
                 }
                 break; 

@@ -111,8 +111,8 @@ public class ICombat_Hide_And_Shoot : ICombat_BaseMachine, ICombat_State_Machine
 
     private void Digout()
     {
-        // Keeps turning while it rises; this can raise OnDigOut again every frame of the climb.
-        Rotate();
+        // Keeps turning while it rises.
+        RotateTowardsPlayerFuturePosition();
         transform.position += Vector3.up * Time.deltaTime * unBurrowSpeed;
         if (transform.position.y > surfaceDepth)
         {

@@ -20,7 +20,7 @@ public class IStun_Launch : IStun
         this.transform = transform;
         this.agent = agent;
         this.groundDetection = groundDetection;
-        // This subscription is added on every stun and is never removed.
+        // This subscription is added on every stun and removed when the stun ends.
         groundDetection.OnGroundedChangedToTrue += landed;
 
         // Stores the patrol or chase goal so EndStun can restore it after the agent comes back on.
@@ -32,6 +32,7 @@ public class IStun_Launch : IStun
 
     public void EndStun()
     {
+        groundDetection.OnGroundedChangedToTrue -= landed;
         agent.enabled = true;
         agent.SetDestination(destination);
 
@@ -78,12 +79,12 @@ public class IStun_Launch : IStun
         velocity.y = 0;
     }
     /// <summary>
-    /// Slows the velocity by 3 units/s each second, on every axis including y.
+    /// Slows the velocity by 3 units/s each second, on every axis including y, down to rest.
     /// </summary>
     private void ApplyFriction()
     {
         float friction = 3f;
-        velocity -= velocity.normalized * Time.deltaTime * friction;
+        velocity = velocity.magnitude > Time.deltaTime * friction ? velocity - velocity.normalized * Time.deltaTime * friction : Vector3.zero;
     }
 
 }

@@ -114,10 +114,12 @@ public class Master_Enemy_StateMachine : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        // An inert enemy keeps its state when a collider leaves the trigger.
-        if (inert)
+        // An inert enemy keeps its state when a collider leaves the trigger, and only its target
+        // leaving ends the fight. A stun runs on, and its end picks Patrol as there is no target.
+        if (inert || other.gameObject != target)
             return;
-        state = State.Patrol;
+        if (state != State.Stunned)
+            state = State.Patrol;
         target = null;
     }
 

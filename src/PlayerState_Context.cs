@@ -182,8 +182,9 @@ public class PlayerState_Context : MonoBehaviour
 
     public void DecellurateX()
     {
-        // Below 0.2 the axis snaps to zero so braking cannot overshoot and oscillate around zero.
-        float percent = 0.2f; // 0.2 threshold, fully deacellurates if velocity is less than .2
+        // Below 0.2, or below one braking step when that is larger, the axis snaps to zero so
+        // braking cannot overshoot and oscillate around zero.
+        float percent = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.x));
         if (Mathf.Abs(velocity.x) < percent)
         {
             velocity.x = 0;
@@ -197,7 +198,7 @@ public class PlayerState_Context : MonoBehaviour
 
     public void DecellurateZ()
     {
-        float percent = 0.2f;
+        float percent = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.z));
         if (Mathf.Abs(velocity.z) < percent)
         {
             velocity.z = 0;

@@ -294,9 +294,9 @@ public class Player_Controller : MonoBehaviour
 
     public void DecellurateX()
     {
-        // Below 0.2 units per second the axis snaps to zero so braking cannot overshoot and jitter
-        // around zero.
-        float dotProduct = 0.2f;
+        // Below 0.2 units per second, or below one braking step when that is larger, the axis
+        // snaps to zero so braking cannot overshoot and jitter around zero.
+        float dotProduct = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.x));
         if (Mathf.Abs(velocity.x) < dotProduct)
         {
             velocity.x = 0;
@@ -312,7 +312,7 @@ public class Player_Controller : MonoBehaviour
 
     public void DecellurateZ()
     {
-        float dotProduct = 0.2f;
+        float dotProduct = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.z));
         if (Mathf.Abs(velocity.z) < dotProduct)
         {   
             velocity.z = 0;
@@ -395,12 +395,13 @@ public class Player_Controller : MonoBehaviour
     private void OnMouseRightClickDown(object sender, EventArgs e)
     {
         strafing = true;
+        // Raised even during an attack, as its release always raises OnEndBlocking.
+        OnStartBlocking?.Invoke(this, EventArgs.Empty);
         // strafing is recorded even during an attack so OnEndAttack returns to PRECISION.
         if (movementMode == MovementMode.ATTACKING) return;
         
 
         movementMode = MovementMode.PRECISION;
-        OnStartBlocking?.Invoke(this, EventArgs.Empty);
         SetMaxSpeed();
     }
     private void OnMouseRightClickUp(object sender, EventArgs e)
@@ -472,7 +473,9 @@ public class Player_Controller : MonoBehaviour
 
         Vector3 targetForward = characterController.velocity;
         targetForward.y = 0;
-        transform.forward = targetForward.normalized;
+        // With no planar velocity, as in a roll with no movement keys, the body keeps its facing.
+        if (targetForward.normalized != Vector3.zero)
+            transform.forward = targetForward.normalized;
         cameraFollowTarget.transform.rotation = Quaternion.Euler(verticalAngle, horizontalAngle, 0);
 
     }

@@ -19,8 +19,13 @@ public class Player_Light_Absorb_Particle_Control : MonoBehaviour
 
     private void Start()
     {
-        // This static event is never unsubscribed here.
         ColliderHealth.OnAnyEnemyDeath += OnEnemyDeath;
+    }
+
+    private void OnDestroy()
+    {
+        // The static event outlives this component, e.g. across a scene reload.
+        ColliderHealth.OnAnyEnemyDeath -= OnEnemyDeath;
     }
 
     private void OnEnemyDeath(object sender, ColliderHealth.EventArgs_OnAnyEnemyDeath e)
@@ -30,9 +35,9 @@ public class Player_Light_Absorb_Particle_Control : MonoBehaviour
         int lightValue = CalculateLightValue(e.maxHealth);
         lightToAdd += lightValue;
         var shape = particleSystem.shape;
-        // The shape position is local, so the emitter is moved to the death point relative to this
-        // object.
-        shape.position = e.deathPosition - transform.position;
+        // The shape position is local, so the emitter is moved to the death point in this object's
+        // space.
+        shape.position = transform.InverseTransformPoint(e.deathPosition);
         particleSystem.emission.SetBurst(0, new ParticleSystem.Burst(0, lightValue));
         particleSystem.Play();
     }

@@ -13,10 +13,7 @@ public class SkeletalMageAnimationController : MonoBehaviour
     float speedPercent;
 
     const string TRIGGER_ATTACK = "Attack Trigger";
-    /// <summary>
-    /// Same parameter name as TRIGGER_ATTACK, so death fires the attack trigger.
-    /// </summary>
-    const string TRIGGER_DEATH = "Attack Trigger";
+    const string TRIGGER_DEATH = "Death Trigger";
     const string SPEED_PERCENT = "Speed Percent";
     const string MULTIPLIER_ATTACK = "Attack Multiplier";
     void Start()
@@ -58,6 +55,6 @@ public class SkeletalMageAnimationController : MonoBehaviour
     }
     void OnDeathStart(object sender, System.EventArgs e)
     {
-        anim.SetTrigger(TRIGGER_ATTACK);
+        anim.SetTrigger(TRIGGER_DEATH);
     }
 }

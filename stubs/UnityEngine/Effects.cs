@@ -61,7 +61,8 @@ namespace UnityEngine
         [SerializeField] int burstCount;
         readonly List<Vector3> particles = new List<Vector3>();
 
-        public ShapeModule shape => new ShapeModule(this);
+        // As in the engine, a destroyed system can't be used.
+        public ShapeModule shape => destroyed ? throw new MissingReferenceException("The ParticleSystem has been destroyed") : new ShapeModule(this);
         public EmissionModule emission => new EmissionModule(this);
 
         public struct ShapeModule
@@ -93,7 +94,7 @@ namespace UnityEngine
         public void Play()
         {
             if (destroyed || !gameObject.activeInHierarchy) return;
-            for (int i = 0; i < burstCount; i++) particles.Add(transform.position + shapePosition);
+            for (int i = 0; i < burstCount; i++) particles.Add(transform.TransformPoint(shapePosition));
         }
 
         internal void Advance()

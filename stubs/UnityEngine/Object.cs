@@ -39,6 +39,12 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f) => Host.Destroy(obj, t);
     }
 
+    /// <summary>The engine's error for using an object after it is destroyed.</summary>
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject, new() => new T { name = typeof(T).Name };

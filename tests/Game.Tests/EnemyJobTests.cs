@@ -63,6 +63,16 @@ public class EnemyJobTests
         Play.Input("30");
         Assert.Equal(State.Fight, StateOf(mage));
         Assert.Equal(Player.gameObject, mage.GetComponent<Master_Enemy_StateMachine>().target);
+        // Something else passing through its trigger leaves the fight as it was.
+        GameObject crate = new GameObject("Crate");
+        crate.AddComponent<BoxCollider>();
+        crate.AddComponent<Rigidbody>().useGravity = false;
+        crate.transform.position = mage.transform.position + new Vector3(-3, 1, 0);
+        Play.Input("2");
+        crate.transform.position += new Vector3(0, 0, 20);
+        Play.Input("2");
+        Assert.Equal(State.Fight, StateOf(mage));
+        Assert.Equal(Player.gameObject, mage.GetComponent<Master_Enemy_StateMachine>().target);
 
         Player.position = Vector3.zero;
         Play.Input("1");
@@ -133,6 +143,8 @@ public class EnemyJobTests
         Until(() => at.position.y < 0f);
         Assert.InRange(Flat(surfaced, at.position), 2.6f, 3.05f);
         Assert.True(anim.GetBool("Dig Trigger"));
+        burrower.GetComponentInChildren<ColliderHealth>().Damage(20, Vector3.forward);
+        Assert.True(anim.GetBool("Death Trigger"));
     }
 
     [Fact]
@@ -180,6 +192,10 @@ public class EnemyJobTests
         // Each tick takes 2 of the player's 100.
         Assert.Equal(1 - 0.02f * hits.Count, Player.GetComponentInChildren<HealthBar>().transform.GetChild(0).localScale.x, 4);
         // It hurts for its lifetime (0.5 s plus both buffers) after the start buffer, then ends after the end buffer.
+        Until(() => ended > 0);
+        Assert.InRange(ended - started, 1.05f, 1.15f);
+        // The next breath waits its start buffer again.
+        started = ended = -1;
         Until(() => ended > 0);
         Assert.InRange(ended - started, 1.05f, 1.15f);
     }
@@ -276,6 +292,16 @@ public class EnemyJobTests
         Play.Input("12");
         Assert.Equal(State.Fight, StateOf(mage));
         Assert.True(agent.enabled);
+
+        // Left by the player mid-stun, it stays stunned for its whole stun time, then patrols.
+        mage = Near("Mage", 6, 0);
+        mage.GetComponentInChildren<ColliderHealth>().Damage(12f, Vector3.forward);
+        Player.position = Vector3.zero;
+        Play.Input("50");
+        Assert.Equal(State.Stunned, StateOf(mage));
+        Play.Input("12");
+        Assert.Equal(State.Patrol, StateOf(mage));
+        Assert.True(mage.GetComponent<NavMeshAgent>().enabled);
     }
 
     [Fact]

@@ -43,6 +43,9 @@ public class LevelTests
     [Fact]
     public void A_killed_enemy_sends_a_quarter_of_its_max_health_as_light_to_the_player_light_kept_under_its_max()
     {
+        // Loaded again: the first load's light is gone and must not hear the deaths.
+        Play.Scene("Sewer");
+        Play.Input("1");
         Play.Scene("Sewer");
         Play.Input("1");
         var light = Play.Find("Player_Light").GetComponent<Light>();

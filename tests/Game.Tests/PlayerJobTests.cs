@@ -71,6 +71,13 @@ public class PlayerJobTests
         Assert.Equal(-10f, Body.velocity.z, 2);
         Play.Input("10 Mouse1");
         Assert.Equal(Mode.PRECISION, Controller.movementMode);
+
+        // With no movement keys the roll keeps the body's facing.
+        Play.Input("30 Mouse1 mouse 3 0");
+        float facing = Player.transform.eulerAngles.y;
+        Play.Input("1 Mouse1 Space");
+        Assert.Equal(Mode.DODGING, Controller.movementMode);
+        Assert.Equal(facing, Player.transform.eulerAngles.y, 1);
     }
 
     [Fact]
@@ -181,13 +188,17 @@ public class PlayerJobTests
         Play.Input("1 Alpha1");
         Assert.Equal(Player.transform, Play.Find<FollowTarget>().target);
         float farthest = 0, last = 0;
+        var turns = new List<Quaternion>();
         for (int i = 0; i < 120 && Play.All<Crown_Path_Follow_And_Return>().Any(); i++)
         {
             last = Play.Find<Crown_Path_Follow_And_Return>().transform.position.z;
+            turns.Add(Play.Find<Crown_Path_Follow_And_Return>().transform.rotation);
             farthest = Math.Max(farthest, last);
             Play.Input("1");
         }
         Assert.InRange(farthest, 7.5f, 8.01f);
+        // The spin turns a whole turn each 30 frames: 30 frames on, the way back faces half a turn from the way out.
+        Assert.Equal(180f, Quaternion.Angle(turns[10], turns[40]), 1);
         Assert.InRange(last, 0.5f, 1f);
         Assert.Empty(Play.All<Crown_Path_Follow_And_Return>());
         Assert.Empty(Play.All<FollowTarget>());
