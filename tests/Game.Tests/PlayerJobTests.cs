@@ -191,8 +191,9 @@ public class PlayerJobTests
         var turns = new List<Quaternion>();
         for (int i = 0; i < 120 && Play.All<Crown_Path_Follow_And_Return>().Any(); i++)
         {
-            last = Play.Find<Crown_Path_Follow_And_Return>().transform.position.z;
-            turns.Add(Play.Find<Crown_Path_Follow_And_Return>().transform.rotation);
+            Transform crown = Play.Find<Crown_Path_Follow_And_Return>().transform;
+            last = crown.position.z;
+            turns.Add(crown.rotation);
             farthest = Math.Max(farthest, last);
             Play.Input("1");
         }
