@@ -44,7 +44,7 @@ public class Cell_Stairs : Cell
             };
             foreach (Utility_RuleGeneration.ForwardDirection direction in directions)
             {
-                var map2 = Utility_RuleGeneration.RotateRuleByCoordinates(map, direction);
+                var rotatedMap = Utility_RuleGeneration.RotateRuleByCoordinates(map, direction);
                 //iterate through all directions and check walls 
                 //if wall Neighbor is a room then return rotation 
                 bool validLocation = true;
@@ -55,13 +55,13 @@ public class Cell_Stairs : Cell
                 debugMessage += "\n" + direction.ToString();
                 // Keys are offsets relative to this cell, and this local name hides the location
                 // field.
-                foreach (Vector3Int location in map2.Keys)
+                foreach (Vector3Int location in rotatedMap.Keys)
                 {
                     debugMessage += "\n";
                     debugMessage += location.ToString();
 
                     bool locationValid = false;
-                    foreach (Map_Generator.CellType type in map2[location])
+                    foreach (Map_Generator.CellType type in rotatedMap[location])
                     {
                         debugMessage += "\nchecking type" + type.ToString();
                         // A cell outside the grid matches only a None rule.

@@ -33,10 +33,10 @@ public class Ground_Detection : MonoBehaviour
             if (groundedTimer > groundedUpdateBroadCastRate)
             {
                 groundedTimer = 0;
-                EventArgsOnGroundedBroadCasted temp = new EventArgsOnGroundedBroadCasted();
-                temp.isGrounded = grounded;
+                EventArgsOnGroundedBroadCasted broadCastEventArgs = new EventArgsOnGroundedBroadCasted();
+                broadCastEventArgs.isGrounded = grounded;
 
-                OnGroundedBroadCasted?.Invoke(this, temp);
+                OnGroundedBroadCasted?.Invoke(this, broadCastEventArgs);
             }
         }
     }

@@ -68,10 +68,10 @@ public class ICombat_BaseMachine : MonoBehaviour, ICombat_State_Machine
     protected void SetDestination(Vector3 destination)
     {
         //make sure destination is on the mesh
-        var mesh = 3f;
+        float validationRange = 3f;
         // The point is checked against the mesh within a distance of 3 first, so the stored
         // destination matches what the agent actually gets.
-        destination = Utility_NavMesh.validateWaypoint(transform.position, destination, mesh, agent);
+        destination = Utility_NavMesh.validateWaypoint(transform.position, destination, validationRange, agent);
         
 
         this.destination = destination;

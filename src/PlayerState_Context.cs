@@ -184,8 +184,8 @@ public class PlayerState_Context : MonoBehaviour
     {
         // Below 0.2, or below one braking step when that is larger, the axis snaps to zero so
         // braking cannot overshoot and oscillate around zero.
-        float percent = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.x));
-        if (Mathf.Abs(velocity.x) < percent)
+        float snapThreshold = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.x));
+        if (Mathf.Abs(velocity.x) < snapThreshold)
         {
             velocity.x = 0;
             return;
@@ -198,8 +198,8 @@ public class PlayerState_Context : MonoBehaviour
 
     public void DecellurateZ()
     {
-        float percent = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.z));
-        if (Mathf.Abs(velocity.z) < percent)
+        float snapThreshold = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.z));
+        if (Mathf.Abs(velocity.z) < snapThreshold)
         {
             velocity.z = 0;
             return;

@@ -163,15 +163,15 @@ public class Player_Controller : MonoBehaviour
             return;
         }
 
-        float newGravity=1;
+        float modifier=1;
         // Falling, or releasing space early, applies fallMultiplier, which gives a shorter hop
         // when the key is tapped.
         if (velocity.y < 0 || !input.isSpacebarDown)
         {
-            newGravity = fallMultiplier;
+            modifier = fallMultiplier;
         }
 
-        velocity.y +=  gravity * Time.deltaTime * newGravity;
+        velocity.y +=  gravity * Time.deltaTime * modifier;
 
     }
 
@@ -296,8 +296,8 @@ public class Player_Controller : MonoBehaviour
     {
         // Below 0.2 units per second, or below one braking step when that is larger, the axis
         // snaps to zero so braking cannot overshoot and jitter around zero.
-        float dotProduct = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.x));
-        if (Mathf.Abs(velocity.x) < dotProduct)
+        float snapThreshold = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.x));
+        if (Mathf.Abs(velocity.x) < snapThreshold)
         {
             velocity.x = 0;
             return;
@@ -312,8 +312,8 @@ public class Player_Controller : MonoBehaviour
 
     public void DecellurateZ()
     {
-        float dotProduct = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.z));
-        if (Mathf.Abs(velocity.z) < dotProduct)
+        float snapThreshold = Mathf.Max(0.2f, acceleration * Time.deltaTime * Mathf.Abs(velocity.normalized.z));
+        if (Mathf.Abs(velocity.z) < snapThreshold)
         {   
             velocity.z = 0;
             return;

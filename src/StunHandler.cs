@@ -25,11 +25,11 @@ public class StunHandler : MonoBehaviour
         if (stunned) return;
 
         // Truncated toward zero, so values below 1 add no stun.
-        int temp = (int)stunIncrease;
-        stun += temp;
+        int stunValue = (int)stunIncrease;
+        stun += stunValue;
         // Each addition expires on its own after stunDecayTime, so only hits inside that window
         // add up toward the threshold.
-        StartCoroutine(RemoveStunValue(temp));
+        StartCoroutine(RemoveStunValue(stunValue));
 
         if(stun >= stunThreshold)
         {
@@ -45,12 +45,12 @@ public class StunHandler : MonoBehaviour
 
     public void StartStun(Vector3 sourceDir)
     {
-        EventArgsOnStunnedStarted temp = new EventArgsOnStunnedStarted();
+        EventArgsOnStunnedStarted stunEventArgs = new EventArgsOnStunnedStarted();
         // Knock-back scales sourceDir as given, so its length affects the push.
-        temp.stunMoveVector = knockBackStunStrength * sourceDir;
+        stunEventArgs.stunMoveVector = knockBackStunStrength * sourceDir;
 
         stunned = true;
-        OnStunnedStarted?.Invoke(this, temp);
+        OnStunnedStarted?.Invoke(this, stunEventArgs);
         // EndStun runs stunTime seconds later by name, so renaming it breaks the call.
         Invoke(nameof(EndStun), stunTime);  
     }
