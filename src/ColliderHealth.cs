@@ -59,8 +59,7 @@ public class ColliderHealth : MonoBehaviour
         if (currentHealth <= 0) return;
         // Damage is truncated toward zero, so 2.9 removes 2 and anything below 1 removes nothing,
         // although the event still reports the unrounded amount.
-        int temp = (int)damage;
-        currentHealth -= temp;
+        currentHealth -= (int)damage;
         // One args object is reused for every hit, so listeners must copy values they keep.
         damageEventArgs.Damage = damage;
         // Health can go negative, giving a negative percent; with maxHealth 100 and health 25 this
@@ -81,10 +80,10 @@ public class ColliderHealth : MonoBehaviour
     void Die()
     {
         OnEnemyDeath?.Invoke(this,System.EventArgs.Empty);
-        EventArgs_OnAnyEnemyDeath temp = new EventArgs_OnAnyEnemyDeath();
-        temp.deathPosition = transform.position;
-        temp.maxHealth = maxHealth;
-        OnAnyEnemyDeath?.Invoke(this, temp);
+        EventArgs_OnAnyEnemyDeath deathEventArgs = new EventArgs_OnAnyEnemyDeath();
+        deathEventArgs.deathPosition = transform.position;
+        deathEventArgs.maxHealth = maxHealth;
+        OnAnyEnemyDeath?.Invoke(this, deathEventArgs);
 
         if (destroyObject)
         {

@@ -93,14 +93,12 @@ public class ICombat_Base_Flyer : ICombat_BaseMachine, ICombat_State_Machine
 
     private void Approach()
     {
-        Vector3 futurePositionVector = player.position;
         // The destination is reset every frame to follow the player; the attack starts only at
         // about 0.3 units from it.
-        SetDestination(futurePositionVector);
+        SetDestination(player.position);
         float approachErrorBuffer = .1f;
 
-        float distance = GetSqrDistanceToDestination();
-        if (distance < approachErrorBuffer)
+        if (GetSqrDistanceToDestination() < approachErrorBuffer)
         {
             state = State.StartAttack;
         }

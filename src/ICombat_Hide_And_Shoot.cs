@@ -116,7 +116,7 @@ public class ICombat_Hide_And_Shoot : ICombat_BaseMachine, ICombat_State_Machine
         transform.position += Vector3.up * Time.deltaTime * unBurrowSpeed;
         if (transform.position.y > surfaceDepth)
         {
-            transform.position = transform.position = new Vector3(transform.position.x, surfaceDepth, transform.position.z);
+            transform.position = new Vector3(transform.position.x, surfaceDepth, transform.position.z);
             attack.StartAttack();
             if (healthBar != null)
             {
@@ -137,8 +137,8 @@ public class ICombat_Hide_And_Shoot : ICombat_BaseMachine, ICombat_State_Machine
 
     private void SetRandomDestination()
     {
-        Vector3 StateTowards = Utility_VectorMotion.GetRandomInPlaneDirection();
-        Vector3 destination = transform.position + StateTowards * hidingRange;
+        Vector3 randomDirection = Utility_VectorMotion.GetRandomInPlaneDirection();
+        Vector3 destination = transform.position + randomDirection * hidingRange;
         SetDestination(destination);
     }
 

@@ -99,8 +99,7 @@ public class ICombat_Stop_And_Attack : ICombat_BaseMachine, ICombat_State_Machin
         SetDestination(destination);
         // Squared distance, so 0.2 means about 0.45 units.
         float errorBuffer = .2f;
-        float distance = GetSqrDistanceToDestination();
-        if (distance < errorBuffer)
+        if (GetSqrDistanceToDestination() < errorBuffer)
         {
             state = State.RotateAndAttack;
         }

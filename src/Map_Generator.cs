@@ -204,7 +204,7 @@ public class Map_Generator : MonoBehaviour
         for (int i = 0; i < path.Count; i++)
         {
             bool changesLevel = i + 1 < path.Count && path[i + 1].y != path[i].y;
-            Cell cell = changesLevel ? new Cell_Stairs(path[i], grid) : (Cell)new Cell_Hallway(path[i], grid);
+            Cell cell = changesLevel ? new Cell_Stairs(path[i], grid) : new Cell_Hallway(path[i], grid);
             grid[path[i]] = cell;
             cells.Add(cell);
             pathCells.Add(path[i]);

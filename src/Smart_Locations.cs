@@ -36,7 +36,7 @@ public class Smart_Locations : MonoBehaviour
         playerFuturePosition = new Vector3[3];
         attackPositions = new AttackPosition[numerOfDirecitons];
         // With numerOfDirecitons 8, deltaAngle is 45, so index 2 is right and index 4 is back.
-        deltaAngle = 360 / (float)(numerOfDirecitons);
+        deltaAngle = 360 / (float)numerOfDirecitons;
         controller = GetComponent<CharacterController>();   
         bodyLocations = new Dictionary<BodyLocations, Transform>();
 
@@ -84,9 +84,8 @@ public class Smart_Locations : MonoBehaviour
             angle += deltaAngle;
         }
 
-        // Index 0 is FAR, 1 MEDIUM, 2 CLOSE, matching the constants.
-        playerFuturePosition[0] = transform.position+controller.velocity;
-        playerFuturePosition[1] = transform.position+controller.velocity*.5f;
-        playerFuturePosition[2] = transform.position+ controller.velocity* .25f;
+        playerFuturePosition[FAR] = transform.position+controller.velocity;
+        playerFuturePosition[MEDIUM] = transform.position+controller.velocity*.5f;
+        playerFuturePosition[CLOSE] = transform.position+ controller.velocity* .25f;
     }
 }

@@ -26,18 +26,15 @@ using UnityEngine;
                     return rule;
                 case ForwardDirection.Back:
                     // Half turn: (1,0,2) becomes (-1,0,-2).
-                    Vector3Int rotatedCoord1 = new Vector3Int(-coord.x, coord.y, -coord.z);
-                    newRule.Add(rotatedCoord1, rule[coord]);
+                    newRule.Add(new Vector3Int(-coord.x, coord.y, -coord.z), rule[coord]);
                     break;
                 case ForwardDirection.Left:
                     // Quarter turn: (1,0,2) becomes (-2,0,1).
-                    Vector3Int rotatedCoord2 = new Vector3Int(-coord.z, coord.y, coord.x);
-                    newRule.Add(rotatedCoord2, rule[coord]);
+                    newRule.Add(new Vector3Int(-coord.z, coord.y, coord.x), rule[coord]);
                     break;
                 case ForwardDirection.Right:
                     // Opposite quarter turn: (1,0,2) becomes (2,0,-1).
-                    Vector3Int rotatedCoord3 = new Vector3Int(coord.z, coord.y, -coord.x);
-                    newRule.Add(rotatedCoord3, rule[coord]);
+                    newRule.Add(new Vector3Int(coord.z, coord.y, -coord.x), rule[coord]);
                     break;
             }
         }

@@ -36,7 +36,6 @@ public static class Utility_VectorMotion
         // zero vector normalizes to zero.
         float x = Random.Range(-1f, 1f);
         float z = Random.Range(-1f, 1f);
-        Vector3 temp = new Vector3(x, 0, z);
-        return temp.normalized;
+        return new Vector3(x, 0, z).normalized;
     }
 }
