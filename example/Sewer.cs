@@ -1,4 +1,4 @@
-// The Sewer level, as its engine scene file would hold it: see ../shared/JOBS.md.
+// The Sewer level, as its engine scene file would hold it.
 using UnityEngine;
 using B = Build;
 

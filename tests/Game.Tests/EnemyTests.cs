@@ -6,8 +6,8 @@ using UnityEngine.AI;
 using Xunit;
 using State = Master_Enemy_StateMachine.State;
 
-/// <summary>Jobs 16 to 25: the Sewer scene's enemies, with the player brought near by moving it.</summary>
-public class EnemyJobTests
+/// <summary>The Sewer scene's enemies, with the player brought near by moving it.</summary>
+public class EnemyTests
 {
     static Transform Player => Play.Find("Player").transform;
 
@@ -42,7 +42,7 @@ public class EnemyJobTests
     static List<GameObject> Named(string name) => Host.Objects.Where(go => go.name == name).ToList();
 
     [Fact]
-    public void Job16_PatrolsAroundItsStart_FightsWhileThePlayerIsInItsTrigger()
+    public void PatrolsAroundItsStart_FightsWhileThePlayerIsInItsTrigger()
     {
         Play.Scene("Sewer");
         GameObject mage = Play.Find("Mage");
@@ -93,7 +93,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job17_MageMovesIntoRange_TurnsToThePlayer_ChargesAndReleasesABolt()
+    public void MageMovesIntoRange_TurnsToThePlayer_ChargesAndReleasesABolt()
     {
         GameObject mage = Near("Mage", 7.5f, 0);
         var anim = mage.GetComponent<Animator>();
@@ -117,7 +117,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job18_BurrowerHides_DigsOutFacingThePlayer_Shoots_RunsOff_HidesAgain()
+    public void BurrowerHides_DigsOutFacingThePlayer_Shoots_RunsOff_HidesAgain()
     {
         GameObject burrower = Near("Burrower", 5, 0);
         Transform at = burrower.transform;
@@ -148,7 +148,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job19_ShotgunnerKeepsItsIdealRangeFacingThePlayer_PelletsWithinTheSpread()
+    public void ShotgunnerKeepsItsIdealRangeFacingThePlayer_PelletsWithinTheSpread()
     {
         GameObject shotgunner = Near("Shotgunner", 0, -8);
         Until(() => Named("Pellet(Clone)").Count > 0);
@@ -171,7 +171,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job20_BreatherStopsAtItsAttackPosition_ItsGrowingBoxLowersThePlayersHealth()
+    public void BreatherStopsAtItsAttackPosition_ItsGrowingBoxLowersThePlayersHealth()
     {
         GameObject breather = Near("Breather", 0, -7);
         var health = Player.GetComponentInChildren<ColliderHealth>();
@@ -201,7 +201,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job21_FlyerCirclesThePlayer_ApproachesAfterItsTime_AttacksAndCirclesAway()
+    public void FlyerCirclesThePlayer_ApproachesAfterItsTime_AttacksAndCirclesAway()
     {
         GameObject flyer = Near("Flyer", -3, -3);   // its first waypoint is where it is
         var agent = flyer.GetComponent<NavMeshAgent>();
@@ -228,7 +228,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job22_WallHiderHeadsForTheNearestWalkableEdge()
+    public void WallHiderHeadsForTheNearestWalkableEdge()
     {
         GameObject hider = Near("WallHider", 5, 0);
         // It stands 25 from the ground's south edge (z -50), 30 from the east one.
@@ -240,7 +240,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job23_HitsShrinkTheBarFacingTheActiveCamera_DeathRaisesEvents_CorpseGoesAfterItsTime()
+    public void HitsShrinkTheBarFacingTheActiveCamera_DeathRaisesEvents_CorpseGoesAfterItsTime()
     {
         GameObject mage = Near("Mage", 6, 0);
         var health = mage.GetComponentInChildren<ColliderHealth>();
@@ -276,7 +276,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job24_AHardHitStunsAndKnocksBack_AfterItsStunTimeItFightsAgain()
+    public void AHardHitStunsAndKnocksBack_AfterItsStunTimeItFightsAgain()
     {
         GameObject mage = Near("Mage", 6, 0);
         var agent = mage.GetComponent<NavMeshAgent>();
@@ -346,7 +346,7 @@ public class EnemyJobTests
     }
 
     [Fact]
-    public void Job25_GroundDetectionRaisesGroundedChangesAndBroadcastsEverySecond()
+    public void GroundDetectionRaisesGroundedChangesAndBroadcastsEverySecond()
     {
         Play.Scene("Sewer");
         Play.Input("1");
