@@ -49,12 +49,12 @@ public class Hide_And_Shoot_Animator : MonoBehaviour
         SetAnimationSpeed(MULTIPLIER_ATTACK,duration,15);
 
         float burrowSpeed = GetComponent<ICombat_Hide_And_Shoot>().burrowSpeed;
-        float startingHidePos = GetComponent<ICombat_Hide_And_Shoot>().hidingDepth;
+        float hidingDepth = GetComponent<ICombat_Hide_And_Shoot>().hidingDepth;
         // Time to sink to hiding depth, e.g. depth 2 at burrow speed 4 gives 0.5 s.
-        duration = startingHidePos / burrowSpeed;
+        duration = hidingDepth / burrowSpeed;
         SetAnimationSpeed(MULTIPLIER_DIG, duration, 25);
         float unburrowSpeed = GetComponent<ICombat_Hide_And_Shoot>().unBurrowSpeed;
-        duration = startingHidePos / unburrowSpeed;
+        duration = hidingDepth / unburrowSpeed;
         SetAnimationSpeed(MULTIPLIER_DIG_OUT, duration, 20);
     }
     /// <summary>

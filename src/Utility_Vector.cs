@@ -4,9 +4,9 @@ public static class Utility_Vector
 {
     public static Vector3Int RandomIntPositionInCube(Vector3 position, Vector3 dimensions)
     {
-        Vector3 tempVector = RandomFloatPositionInCube(position, dimensions);
+        Vector3 randomPosition = RandomFloatPositionInCube(position, dimensions);
         // Each axis is rounded to the nearest integer.
-        return new Vector3Int(Mathf.RoundToInt(tempVector.x), Mathf.RoundToInt(tempVector.y), Mathf.RoundToInt(tempVector.z));
+        return new Vector3Int(Mathf.RoundToInt(randomPosition.x), Mathf.RoundToInt(randomPosition.y), Mathf.RoundToInt(randomPosition.z));
     }
 
     /// <summary>
