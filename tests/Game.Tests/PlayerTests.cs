@@ -44,7 +44,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void space_jumps_up_and_lands_with_the_Jumping_parameter_on_then_off()
+    public void Space_jumps_up_and_lands_with_the_Jumping_parameter_on_then_off()
     {
         Play.Scene("Sewer");
         Play.Input("5");
@@ -58,7 +58,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void blocking_is_PRECISION_at_block_speed_and_space_rolls_for_the_dodge_time()
+    public void Blocking_is_PRECISION_at_block_speed_and_space_rolls_for_the_dodge_time()
     {
         Play.Scene("Sewer");
         Play.Input("5 Mouse1");
@@ -81,7 +81,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void sword_starts_in_the_right_hand_crossbow_on_the_back_and_X_swaps_them_after_swapDelay()
+    public void Sword_starts_in_the_right_hand_crossbow_on_the_back_and_X_swaps_them_after_swapDelay()
     {
         Play.Scene("Sewer");
         Play.Input("1");
@@ -107,7 +107,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void sword_combo_winds_up_then_its_hurt_box_damages_the_enemy_and_the_next_click_is_the_next_step()
+    public void Sword_combo_winds_up_then_its_hurt_box_damages_the_enemy_and_the_next_click_is_the_next_step()
     {
         Play.Scene("Sewer");
         InFrontOfRoomEnemy(2f);
@@ -127,7 +127,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void crossbow_aims_while_blocking_and_its_bolt_flies_from_the_fire_point_and_damages_the_enemy()
+    public void Crossbow_aims_while_blocking_and_its_bolt_flies_from_the_fire_point_and_damages_the_enemy()
     {
         Play.Scene("Sewer");
         Play.Input("1 X");
@@ -160,7 +160,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void basic_melee_while_blocking_spawns_its_effect_in_front_and_its_ray_hits_the_enemy()
+    public void Basic_melee_while_blocking_spawns_its_effect_in_front_and_its_ray_hits_the_enemy()
     {
         Play.Scene("Sewer");
         InFrontOfRoomEnemy(2.5f);
@@ -182,7 +182,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void crown_throw_flies_out_along_its_path_and_back_and_is_removed_at_the_end()
+    public void Crown_throw_flies_out_along_its_path_and_back_and_is_removed_at_the_end()
     {
         Play.Scene("Sewer");
         Play.Input("1 Alpha1");
@@ -206,7 +206,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void state_machine_character_falls_lands_walks_sprints_jumps_dodges_and_falls_off_the_ledge()
+    public void State_machine_character_falls_lands_walks_sprints_jumps_dodges_and_falls_off_the_ledge()
     {
         Play.Scene("Sewer");
         var character = Play.Find<PlayerState_Context>();
@@ -252,7 +252,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void player_animator_gets_velocity_attack_combo_dodge_swap_layers_speed_multipliers_and_rigged_arms()
+    public void Player_animator_gets_velocity_attack_combo_dodge_swap_layers_speed_multipliers_and_rigged_arms()
     {
         Play.Scene("Sewer");
         Play.Input("1");
@@ -286,7 +286,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void model_pieces_are_swapped_onto_the_skeleton_and_the_hand_swap_keeps_the_bones()
+    public void Model_pieces_are_swapped_onto_the_skeleton_and_the_hand_swap_keeps_the_bones()
     {
         Play.Scene("Sewer");
         Play.Input("1");
